@@ -50,6 +50,7 @@ namespace Assets.Navigation.Scripts {
 
             _mouseControl = Resources.FindObjectsOfTypeAll<PointAndClickMouse>()[0];
             _gyroControl  = _mouseControl.gameObject.AddComponent<PointAndClickGyro>();
+            _gyroControl.enabled = false;
 
             GroundPlaneCamera.SetActive(false);
             _groundPlaneModeEnabled = false;

@@ -35,7 +35,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
         /// <param name="margin">The margin.</param>
         public static void PrepareForFullScreen(this GUITexture guiTexture, Texture texture = null, float margin = 0)
         {
-            guiTexture.pixelInset = new Rect(margin, margin, Screen.width - margin, Screen.height - margin);
+            guiTexture.pixelInset = new Rect(margin, margin, Screen.width - 2*margin, Screen.height - 2*margin);
 
             if (null != texture)
             {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Navigation.Scripts {
+    public abstract class AGUIProvider : MonoBehaviour {
+        public abstract bool IsMouseOnGUI();
+    }
+}
