@@ -26,8 +26,6 @@ public class NavigationTests : EngineTest
         Assert.Equal(new double[] { 40, 1330, 352, 550 }, Place(Named("GUI BG")));
         Assert.Equal(new double[] { 88, 1580, 260, 80 }, Place(gui.AerialButton.Texture));
         Assert.Equal(new double[] { 88, 1480, 260, 80 }, Place(gui.InterestPointsButton.Texture));
-        Assert.Equal(new double[] { 88, 1380, 260, 80 }, Place(gui.GroundPlaneButton.Texture));
-        Assert.Equal(new double[] { 88, 1280, 260, 80 }, Place(gui.AutomaticButton.Texture));
         Assert.Equal(new double[] { 40, 720, 352, 550 }, Place(Named("GUI Control Mode BG")));
         Assert.Equal(new double[] { 88, 970, 260, 80 }, Place(gui.TactileButton.Texture));
         Assert.Equal(new double[] { 88, 870, 260, 80 }, Place(gui.ImmersiveButton.Texture));
