@@ -107,8 +107,7 @@ namespace UnityEngine
             foreach (var r in Routines.ToList())
             {
                 if (r.Wait is WaitForEndOfFrame != endOfFrame) continue;
-                if (r.Owner == null) Routines.Remove(r);
-                else if (endOfFrame || (r.Frame < _frame && Time.time >= r.Until)) Resume(r);
+                if (endOfFrame || r.Owner == null || (r.Frame < _frame && Time.time >= r.Until)) Resume(r); // Resume drops a stopped one
             }
         }
     }

@@ -33,11 +33,8 @@ namespace UnityEngine
     {
         public static Color white => new Color(1, 1, 1, 1);
 
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Math.Clamp(t, 0, 1);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
+        public static Color Lerp(Color a, Color b, float t) =>
+            new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
 
         public static implicit operator Color32(Color c) => new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
         private static byte Byte(float f) => (byte) Math.Round(Math.Clamp(f, 0, 1) * 255);
