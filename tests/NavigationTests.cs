@@ -65,16 +65,17 @@ public class NavigationTests : EngineTest
         var touch = Find<PointAndClickMouse>();
         var gyroscope = Find<PointAndClickGyro>();
         Assert.Equal(0, ((Color32) gui.TactileButton.Texture.color).a);
+        Press(gui.ImmersiveButton.Texture); // hidden in aerial mode
         Assert.Equal((true, false), (touch.enabled, gyroscope.enabled));
 
         Press(gui.InterestPointsButton.Texture);
         Engine.Frame();
         Assert.Equal(128, ((Color32) Named("GUI Control Mode BG").color).a);
         Press(gui.ImmersiveButton.Texture);
-        Input.gyro.attitude = new Quaternion(0, 1, 0, 0);
+        Input.gyro.attitude = new Quaternion(0.1f, 0.2f, 0.3f, 0.9f);
         Engine.Frame();
         Assert.Equal((false, true), (touch.enabled, gyroscope.enabled));
-        Assert.Equal(Input.gyro.attitude, touch.transform.rotation);
+        Assert.Equal(new Quaternion(0.1f, 0.2f, -0.3f, -0.9f), touch.transform.rotation); // right-handed to Unity's left-handed
         Assert.Same(gui.ImmersiveButton.Active, gui.ImmersiveButton.Texture.texture);
 
         Press(gui.TactileButton.Texture);

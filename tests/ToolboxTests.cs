@@ -12,6 +12,10 @@ public class ToolboxTests : EngineTest
     public void TheFpsCounterShowsFpsAndItsAverageOrRemovesItself()
     {
         Assert.True(new GameObject("Off").AddComponent<FPSCounter>() == null); // DisableForBuild by default
+        Application.isEditor = true;
+        Assert.False(new GameObject("In editor").AddComponent<FPSCounter>() == null);
+        Application.isEditor = false;
+        Engine.Reset();
         Engine.Scenes["fps"] = () =>
         {
             var counter = new GameObject("FPS").AddComponent<FPSCounter>();
@@ -140,7 +144,7 @@ public class ToolboxTests : EngineTest
     [Fact]
     public void WaitAndExecuteRunsTheActionAfterTheDelayAndRefusesNone()
     {
-        var behaviour = new GameObject("Host").AddComponent<MonoBehaviour>();
+        var behaviour = new GameObject("Host").AddComponent<CoroutineHost>();
         var done = false;
         behaviour.WaitAndExecute(1, () => done = true);
         Engine.Run(0.9f);

@@ -34,6 +34,7 @@ namespace UnityEngine
             Routines.Clear();
             Scenes.Clear();
             Application.loadedLevelName = null;
+            Input.gyro.enabled = false;
         }
 
         public static void Frame()
@@ -126,6 +127,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string loadedLevelName { get; internal set; }
+        public static bool isEditor { get; set; } // set by the host
 
         public static AsyncOperation LoadLevelAsync(string name)
         {
@@ -148,10 +150,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => Pressed && 0 == button;
     }
 
-    // the device's gyroscope: its attitude is set by the host
+    // the device's gyroscope: the host sets its attitude (right-handed), read only while it is enabled
     public sealed class Gyroscope
     {
-        public Quaternion attitude { get; set; } = Quaternion.identity;
+        private Quaternion _attitude = Quaternion.identity;
+        public bool enabled { get; set; }
+        public Quaternion attitude { get => enabled ? _attitude : Quaternion.identity; set => _attitude = value; }
     }
 
     public static class Screen

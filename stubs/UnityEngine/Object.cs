@@ -80,6 +80,11 @@ namespace UnityEngine
 
         private Component AddComponent(Type type)
         {
+            if (type == typeof(MonoBehaviour))
+            {
+                Debug.LogError("AddComponent with MonoBehaviour is not allowed. Create a class that derives from MonoBehaviour and add it instead.");
+                return null;
+            }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (!Components.Any(r.Type.IsInstanceOfType)) AddComponent(r.Type);
             var c = (Component) Activator.CreateInstance(type, true);

@@ -108,9 +108,9 @@ namespace Assets.Navigation.Scripts {
                 GroundPlaneCamera.SetActive(false);
                 ChangeControlMode(EControlMode.Touch);
                 _navigationManager.SetCurrentNavigationMode(NavigationManager.ENavigationMode.PointAndClickAuto, null);
-            } else if (TactileButton.Texture.HitTest(Input.mousePosition)) {
+            } else if (TactileButton.Texture.color.a > 0 && TactileButton.Texture.HitTest(Input.mousePosition)) {
                 ChangeControlMode(EControlMode.Touch);
-            } else if (ImmersiveButton.Texture.HitTest(Input.mousePosition)) {
+            } else if (ImmersiveButton.Texture.color.a > 0 && ImmersiveButton.Texture.HitTest(Input.mousePosition)) {
                 ChangeControlMode(EControlMode.Gyro);
             }
         }

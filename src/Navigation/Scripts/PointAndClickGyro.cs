@@ -6,6 +6,13 @@ namespace Assets.Navigation.Scripts {
         public bool DeviceHasGyro => SystemInfo.supportsGyroscope;
 
         [UsedImplicitly]
-        void Update() => transform.rotation = Input.gyro.attitude;
+        void Start() => Input.gyro.enabled = true;
+
+        // the gyroscope's attitude is right-handed, Unity's space left-handed
+        [UsedImplicitly]
+        void Update() {
+            var q = Input.gyro.attitude;
+            transform.rotation = new Quaternion(q.x, q.y, -q.z, -q.w);
+        }
     }
 }

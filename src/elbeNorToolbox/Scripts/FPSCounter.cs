@@ -37,7 +37,7 @@ namespace Assets.elbeNorToolbox.Scripts
 
         private void Initialize()
         {
-            if (DisableForBuild)
+            if (DisableForBuild && !Application.isEditor)
             {
                 Destroy(this);
                 return;

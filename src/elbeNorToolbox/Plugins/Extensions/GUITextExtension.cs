@@ -1,4 +1,5 @@
 using System.Collections;
+using Assets.elbeNorToolbox.Scripts;
 using UnityEngine;
 
 namespace Assets.elbeNorToolbox.Plugins.Extensions
@@ -18,7 +19,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
         public static void FadeIn(this GUIText guiText, float fadeDuration, bool forceStartOpacity = false,
             float toOpacity = 1)
         {
-            MonoBehaviour mb = guiText.gameObject.GetComponent<MonoBehaviour>() ?? guiText.gameObject.AddComponent<MonoBehaviour>();
+            MonoBehaviour mb = guiText.gameObject.GetComponent<MonoBehaviour>() ?? guiText.gameObject.AddComponent<CoroutineHost>();
             mb.StartCoroutine(FadeInAsync(guiText, fadeDuration, forceStartOpacity, toOpacity));
         }
 
@@ -47,7 +48,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
             float toOpacity = 0)
         {
             MonoBehaviour mb = guiText.gameObject.GetComponent<MonoBehaviour>() ??
-                               guiText.gameObject.AddComponent<MonoBehaviour>();
+                               guiText.gameObject.AddComponent<CoroutineHost>();
             mb.StartCoroutine(FadeOutAsync(guiText, fadeDuration, forceStartOpacity, toOpacity));
         }
 

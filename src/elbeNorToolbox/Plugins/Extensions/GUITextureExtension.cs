@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Assets.elbeNorToolbox.Scripts;
 using JetBrains.Annotations;
 using UnityEngine;
 
@@ -174,7 +175,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
             float toOpacity = 1)
         {
             MonoBehaviour mb = guiTexture.gameObject.GetComponent<MonoBehaviour>() ??
-                               guiTexture.gameObject.AddComponent<MonoBehaviour>();
+                               guiTexture.gameObject.AddComponent<CoroutineHost>();
             mb.StartCoroutine(FadeInAsync(guiTexture, fadeDuration, forceStartColor, toOpacity));
         }
 
@@ -203,7 +204,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
             float toOpacity = 0)
         {
             MonoBehaviour mb = guiTexture.gameObject.GetComponent<MonoBehaviour>() ??
-                               guiTexture.gameObject.AddComponent<MonoBehaviour>();
+                               guiTexture.gameObject.AddComponent<CoroutineHost>();
             mb.StartCoroutine(FadeOutAsync(guiTexture, fadeDuration, forceStartColor, toOpacity));
         }
 
