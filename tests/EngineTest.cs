@@ -21,6 +21,7 @@ public abstract class EngineTest
         Screen.dpi = 480;
         SystemInfo.deviceModel = "Phone";
         SystemInfo.supportsGyroscope = true;
+        Application.isEditor = false;
         Scenes.Register(null);
     }
 

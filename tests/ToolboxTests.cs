@@ -14,7 +14,6 @@ public class ToolboxTests : EngineTest
         Assert.True(new GameObject("Off").AddComponent<FPSCounter>() == null); // DisableForBuild by default
         Application.isEditor = true;
         Assert.False(new GameObject("In editor").AddComponent<FPSCounter>() == null);
-        Application.isEditor = false;
         Engine.Reset();
         Engine.Scenes["fps"] = () =>
         {
