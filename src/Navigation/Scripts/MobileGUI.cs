@@ -78,10 +78,10 @@ namespace Assets.Navigation.Scripts {
             AutomaticButton.Texture.texture        = !_groundPlaneModeEnabled && _navigationManager.CurrentNavigationMode == NavigationManager.ENavigationMode.PointAndClickAuto ? AutomaticButton.Active : AutomaticButton.Normal;
 
             bool showControlMode = _navigationManager.CurrentNavigationMode == NavigationManager.ENavigationMode.PointAndClick;
-            float modeModeOpacity = showControlMode && _gyroControl.DeviceHasGyro ? 1 : 0;
-            _modeBG.SetOpacity(modeModeOpacity);
-            TactileButton.Texture.SetOpacity(modeModeOpacity);
-            ImmersiveButton.Texture.SetOpacity(modeModeOpacity);
+            float modeOpacity = showControlMode && _gyroControl.DeviceHasGyro ? 1 : 0;
+            _modeBG.SetOpacity(modeOpacity);
+            TactileButton.Texture.SetOpacity(modeOpacity);
+            ImmersiveButton.Texture.SetOpacity(modeOpacity);
             TactileButton.Texture.texture          = _currentControlMode == EControlMode.Touch ? TactileButton.Active : TactileButton.Normal;
             ImmersiveButton.Texture.texture        = _currentControlMode == EControlMode.Gyro ? ImmersiveButton.Active : ImmersiveButton.Normal;
         }
