@@ -232,7 +232,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
         public static void CrossFade(this GUITexture guiTexture, Texture2D newTexture, float fadeDuration,
             float toOpacity = -1)
         {
-            float opacity = toOpacity >= 0 ? toOpacity : ((Color32) guiTexture.color).a/(float) 128;
+            float opacity = toOpacity >= 0 ? toOpacity : ((Color32) guiTexture.color).a/128f;
             GUITexture clone = guiTexture.Clone();
             clone.transform.localPosition += Vector3.forward;
             guiTexture.color = ColorHidden;
@@ -247,7 +247,7 @@ namespace Assets.elbeNorToolbox.Plugins.Extensions
         public static void Dissolve(this GUITexture guiTexture, Texture2D newTexture, float fadeDuration,
             float toOpacity = -1)
         {
-            float opacity = toOpacity >= 0 ? toOpacity : ((Color32) guiTexture.color).a/(float) 128;
+            float opacity = toOpacity >= 0 ? toOpacity : ((Color32) guiTexture.color).a/128f;
             GUITexture clone = guiTexture.Clone();
             clone.transform.localPosition += Vector3.forward;
 
